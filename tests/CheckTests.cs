@@ -64,12 +64,13 @@ namespace CryptoSearch.Tests {
 		[Theory]
 		[MemberData(nameof(Cases))]
 		public void EachCheckTellsItsTypeAndWhetherItIsProtected(FileType type, byte[] data, bool? expected) {
-			string path = Path.Combine(NewFolder(), "sample");
+			string path = Path.GetTempFileName();
 			File.WriteAllBytes(path, data);
 			FileType fileType = FileType.None;
 			bool isProtected = false;
 
 			bool recognised = new Determinator(type).DetermineFile(new FileInfo(path), ref fileType, ref isProtected);
+			File.Delete(path);
 
 			Assert.Equal(expected.HasValue, recognised);
 			Assert.Equal(expected.HasValue ? type : FileType.None, fileType);

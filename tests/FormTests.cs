@@ -10,13 +10,15 @@ using static CryptoSearch.Tests.Samples;
 
 namespace CryptoSearch.Tests {
 	public class FormTests {
-		private static readonly string Browser = Path.Combine(NewFolder(), "browser");
+		private static readonly string Browser = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "browser");
 
 		/// <summary>
 		/// Points Mono's registry, before a form first reads it, at a folder of the test's own whose
-		/// default web browser is a script that writes the address it gets to browser.out.
+		/// default web browser is a script that writes the address it gets to browser.out, beside the
+		/// tests' build.
 		/// </summary>
 		static FormTests() {
+			File.Delete(Browser + ".out");
 			File.WriteAllText(Browser, "#!/bin/sh\necho \"$1\" > \"$0.tmp\"; mv \"$0.tmp\" \"$0.out\"\n");
 			Process.Start("chmod", "+x " + Browser).WaitForExit();
 			string registry = Path.Combine(Path.GetDirectoryName(Browser), "registry");
@@ -68,18 +70,21 @@ namespace CryptoSearch.Tests {
 					Path.Combine(folder, "sub", "open.pst") + " Outlook No"
 				}, rows);
 			}
+			Directory.Delete(folder, true);
 		}
 
 		[Fact]
 		public void HeaderClickSortsByThatColumnThenReversesTheOrder() {
+			string folder = SampleFolder();
 			using(var form = new frmMain()) {
-				ListView list = Search(form, SampleFolder());
+				ListView list = Search(form, folder);
 
 				Raise(list, "OnColumnClick", new ColumnClickEventArgs(1));
 				Assert.Equal(new[] {"Outlook", "Pdf", "Word", "Zip"}, Column(list, 1));
 				Raise(list, "OnColumnClick", new ColumnClickEventArgs(1));
 				Assert.Equal(new[] {"Zip", "Word", "Pdf", "Outlook"}, Column(list, 1));
 			}
+			Directory.Delete(folder, true);
 		}
 
 		[Fact]
