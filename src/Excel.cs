@@ -42,6 +42,10 @@ namespace CryptoSearch
                 return FileType.None;
             }
             Util.AppendData(ref data, stream, offset2 + 4);
+            if( data.LongLength < offset2 + 5)
+            {
+                return FileType.None;
+            }
 
             byte[] shortArray = Util.GetBytes(data, offset2, 4);
 

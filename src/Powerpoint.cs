@@ -29,6 +29,10 @@ namespace CryptoSearch {
 			if(Util.CompareBytes(sig1, _idSignatures[0])) {
 				Util.AppendData(ref data, stream, offset2 + 8);
 
+				if(data.LongLength < (offset2 + 9)) {
+					return FileType.None;
+				}
+
 				byte[] sig2 = Util.GetBytes(data, offset2, 9);
 
 				if(Util.CompareBytes(sig2, _idSignatures[1]) || Util.CompareBytes(sig2, _idSignatures[2])) {

@@ -49,9 +49,9 @@ namespace CryptoSearch
 
             protectedFlag = Util.GetBytes(data, offset2, 2);
             
-            // Only this exact two-byte pair at offset 23 is reported as protected; any other value
-            // is reported as unprotected.
-            if( protectedFlag[0] == 0x24 && protectedFlag[1] == 0x94)
+            // The file header's flags are little-endian at offset 23; bit 0x04 of the low byte marks
+            // a file encrypted with a password.
+            if( (protectedFlag[0] & 0x04) != 0 )
             {
                 return true;
             }

@@ -46,25 +46,27 @@ namespace CryptoSearch
             {
                 loffset--;
             }
-            base64Str.CopyTo(loffset, mystring, 0, 2);
+            // The byte ends in character loffset, so it starts in the one before.
+            base64Str.CopyTo(loffset - 1, mystring, 0, 2);
 
+            // A character padded to a group of four decodes with its 6 bits at the top of a byte.
             byte[] myarray = new byte[2];
-            myarray[0] = Convert.FromBase64CharArray(mystring, 0, 1)[0];
-            myarray[1] = Convert.FromBase64CharArray(mystring, 1, 1)[0];
+            myarray[0] = (byte)(Convert.FromBase64String(mystring[0] + "AAA")[0] >> 2);
+            myarray[1] = (byte)(Convert.FromBase64String(mystring[1] + "AAA")[0] >> 2);
 
             // Each branch shifts the first character's bits high and the second's low so the two
             // parts join into 8 bits.
             if( roffset == 0 )
             {
-                return (byte)((myarray[0] << 6) + (myarray[1] >> 2));
+                return (byte)((myarray[0] << 6) + myarray[1]);
             }
             else if( roffset == 2 )
             {
-                return (byte)((myarray[0] << 2) + (myarray[1] >> 6));
+                return (byte)((myarray[0] << 2) + (myarray[1] >> 4));
             }
             else if( roffset == 4 )
             {
-                return (byte)((myarray[0] << 4) + (myarray[1] >> 4));
+                return (byte)((myarray[0] << 4) + (myarray[1] >> 2));
             }
             else
             {
@@ -77,7 +79,7 @@ namespace CryptoSearch
         /// </summary>
         internal static ulong GetULong(byte[] data, ulong offset)
         {
-            return (ulong)((data[offset + 3] << 24) + (data[offset + 2] << 16) + (data[offset + 1] << 8) + (data[offset + 0]));
+            return (ulong)(uint)((data[offset + 3] << 24) + (data[offset + 2] << 16) + (data[offset + 1] << 8) + (data[offset + 0]));
         }
 
         /// <summary>

@@ -28,6 +28,10 @@ namespace CryptoSearch {
 				// compared.
 				Util.AppendData(ref data, stream, offset2 + 3);
 
+				if(data.LongLength < (offset2 + 4)) {
+					return FileType.None;
+				}
+
 				byte[] sig2 = Util.GetBytes(data, offset2, 4);
 
 				if(Util.CompareBytes(sig2, _idSignatures[1])) {

@@ -48,8 +48,8 @@ namespace CryptoSearch.Tests {
 			yield return Case(FileType.Powerpoint, Make(521, (0, Ole), (512, PptRecord)), true);
 			yield return Case(FileType.Powerpoint, Make(7, (0, Ole)), null);
 
-			yield return Case(FileType.Rar, Make(25, (0, "Rar!"), (23, new byte[] {0x24, 0x94})), true);
-			yield return Case(FileType.Rar, Make(25, (0, "Rar!"), (23, new byte[] {0x24, 0x90})), false);
+			yield return Case(FileType.Rar, Make(25, (0, "Rar!"), (23, new byte[] {0xC4, 0x90})), true);
+			yield return Case(FileType.Rar, Make(25, (0, "Rar!"), (23, new byte[] {0x20, 0x94})), false);
 			yield return Case(FileType.Rar, Make(3, (0, "Rar!")), null);
 
 			yield return Case(FileType.Word, Make(527, (0, Ole), (512, WordRecord), (526, new byte[] {1})), true);
@@ -75,6 +75,30 @@ namespace CryptoSearch.Tests {
 			Assert.Equal(expected.HasValue, recognised);
 			Assert.Equal(expected.HasValue ? type : FileType.None, fileType);
 			Assert.Equal(expected ?? false, isProtected);
+		}
+
+		[Fact]
+		public void CompoundFilesCutBeforeTheirRecordAreNoOfficeType() {
+			string path = Path.GetTempFileName();
+			File.WriteAllBytes(path, Make(515, (0, Ole), (512, WordRecord)));
+
+			foreach(IDeterminable check in new IDeterminable[] {new Excel(), new Powerpoint(), new Word()}) {
+				byte[] data = null;
+				using(FileStream stream = File.OpenRead(path)) {
+					Assert.Equal(FileType.None, check.DetermineType(ref data, stream));
+				}
+			}
+			File.Delete(path);
+		}
+
+		[Fact]
+		public void EachByteOfABase64StringIsReadInPlace() {
+			byte[] bytes = {0x99, 0x01, 0xA2, 0xFF, 0x10, 0x7E};
+			string base64 = System.Convert.ToBase64String(bytes);
+
+			for(int i = 0; i < bytes.Length; i++) {
+				Assert.Equal(bytes[i], Util.GetByteFromBase64(base64, i));
+			}
 		}
 	}
 }
