@@ -29,7 +29,7 @@ namespace CryptoSearch
             {
                 return FileType.None;
             }
-            if( !Util.CompareBytes( Util.GetBytes(data, 0, 4), _idSignatures[0] ) )
+            if( !Util.CompareBytes( Util.GetBytes(data, offset1, 4), _idSignatures[0] ) )
             {
                 return FileType.None;
             }
