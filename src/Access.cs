@@ -23,9 +23,9 @@ namespace CryptoSearch {
 				return FileType.None;
 			}
 
-			byte[] address = Util.GetBytes(data, offset1, 20);
+			byte[] signature = Util.GetBytes(data, offset1, 20);
 
-			if(Util.CompareBytes(address, _idSignatures[0]) || Util.CompareBytes(address, _idSignatures[1])) {
+			if(Util.CompareBytes(signature, _idSignatures[0]) || Util.CompareBytes(signature, _idSignatures[1])) {
 				return FileType.Access;
 			}
 

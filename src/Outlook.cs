@@ -21,9 +21,9 @@ namespace CryptoSearch {
 				return FileType.None;
 			}
 
-			byte[] address = Util.GetBytes(data, offset1, 4);
+			byte[] signature = Util.GetBytes(data, offset1, 4);
 
-			if(Util.CompareBytes(address, _idSignatures[0])) {
+			if(Util.CompareBytes(signature, _idSignatures[0])) {
 				return FileType.Outlook;
 			}
 

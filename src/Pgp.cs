@@ -25,11 +25,11 @@ namespace CryptoSearch {
 				return FileType.None;
 			}
 
-			byte[] address = Util.GetBytes(data, offset1, 2);
+			byte[] signature = Util.GetBytes(data, offset1, 2);
 
-			if(Util.CompareBytes(address, _idSignatures[0]) || Util.CompareBytes(address, _idSignatures[1]) ||
-			   Util.CompareBytes(address, _idSignatures[2]) || Util.CompareBytes(address, _idSignatures[3]) ||
-			   Util.CompareBytes(address, _idSignatures[4]) || Util.CompareBytes(address, _idSignatures[5])) {
+			if(Util.CompareBytes(signature, _idSignatures[0]) || Util.CompareBytes(signature, _idSignatures[1]) ||
+			   Util.CompareBytes(signature, _idSignatures[2]) || Util.CompareBytes(signature, _idSignatures[3]) ||
+			   Util.CompareBytes(signature, _idSignatures[4]) || Util.CompareBytes(signature, _idSignatures[5])) {
 				return FileType.Pgp;
 			}
 

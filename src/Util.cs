@@ -40,33 +40,33 @@ namespace CryptoSearch
             // selects which bit split applies.
             int loffset = (int)((byteOffset * 8) / 6);
             byte roffset = (byte)((byteOffset * 8) % 6);
-            char[] mystring = new char[2];
+            char[] chars = new char[2];
 
             if(roffset == 0)
             {
                 loffset--;
             }
             // The byte ends in character loffset, so it starts in the one before.
-            base64Str.CopyTo(loffset - 1, mystring, 0, 2);
+            base64Str.CopyTo(loffset - 1, chars, 0, 2);
 
             // A character padded to a group of four decodes with its 6 bits at the top of a byte.
-            byte[] myarray = new byte[2];
-            myarray[0] = (byte)(Convert.FromBase64String(mystring[0] + "AAA")[0] >> 2);
-            myarray[1] = (byte)(Convert.FromBase64String(mystring[1] + "AAA")[0] >> 2);
+            byte[] values = new byte[2];
+            values[0] = (byte)(Convert.FromBase64String(chars[0] + "AAA")[0] >> 2);
+            values[1] = (byte)(Convert.FromBase64String(chars[1] + "AAA")[0] >> 2);
 
             // Each branch shifts the first character's bits high and the second's low so the two
             // parts join into 8 bits.
             if( roffset == 0 )
             {
-                return (byte)((myarray[0] << 6) + myarray[1]);
+                return (byte)((values[0] << 6) + values[1]);
             }
             else if( roffset == 2 )
             {
-                return (byte)((myarray[0] << 2) + (myarray[1] >> 4));
+                return (byte)((values[0] << 2) + (values[1] >> 4));
             }
             else if( roffset == 4 )
             {
-                return (byte)((myarray[0] << 4) + (myarray[1] >> 2));
+                return (byte)((values[0] << 4) + (values[1] >> 2));
             }
             else
             {
