@@ -107,47 +107,47 @@ namespace CryptoSearch
             {
                 return;
             }
-                // if we have data allready return
-                if( data.LongLength - 1 >= offset )
-                {
-                    return;
-                }
+            // if we have data allready return
+            if( data.LongLength - 1 >= offset )
+            {
+                return;
+            }
 
-                    // if the file is already read, return
-                    if( stream.Length <= offset )
-                    {
-                        return;
-                    }
+            // if the file is already read, return
+            if( stream.Length <= offset )
+            {
+                return;
+            }
 
-                        // calculate length of data to append
-                        long length = offset + 1 - data.LongLength;
+            // calculate length of data to append
+            long length = offset + 1 - data.LongLength;
 
-                            // if the data stream is not already where the unread data starts, jump
-                            if( stream.Position != data.LongLength )
-                            {
-                                stream.Seek(data.LongLength, SeekOrigin.Begin);
-                            }
-                                // make array containing all missing data
-                                byte[] bufferArray = new byte[length];
-                                // The read count assumes the gap fits in an int; a short read
-                                // leaves zero bytes in the buffer.
-                                stream.Read(bufferArray, 0, (int)length);
+            // if the data stream is not already where the unread data starts, jump
+            if( stream.Position != data.LongLength )
+            {
+                stream.Seek(data.LongLength, SeekOrigin.Begin);
+            }
+            // make array containing all missing data
+            byte[] bufferArray = new byte[length];
+            // The read count assumes the gap fits in an int; a short read
+            // leaves zero bytes in the buffer.
+            stream.Read(bufferArray, 0, (int)length);
 
-                                    // create new array
-                                    byte[] newArray = new byte[data.LongLength + length];
+            // create new array
+            byte[] newArray = new byte[data.LongLength + length];
 
-                                        // copy existing into new
-                                        for( long i = 0; i < data.LongLength; i++ )
-                                        {
-                                            newArray[i] = data[i];
-                                        }
-                                            // copy buffer into new
-                                            for( long i = data.LongLength; i < newArray.LongLength; i++ )
-                                            {
-                                                newArray[i] = bufferArray[i - data.LongLength];
-                                            }
-                                                // set the existing array to the new
-                                                data = newArray;
+            // copy existing into new
+            for( long i = 0; i < data.LongLength; i++ )
+            {
+                newArray[i] = data[i];
+            }
+            // copy buffer into new
+            for( long i = data.LongLength; i < newArray.LongLength; i++ )
+            {
+                newArray[i] = bufferArray[i - data.LongLength];
+            }
+            // set the existing array to the new
+            data = newArray;
         }
 
         /// <summary>
